@@ -712,6 +712,7 @@ namespace Designer.SL
                     tr.Read();
                 }
             }
+            tr.Read();
 
             this.designer.Restrictions = newRestrictions;
         }
