@@ -102,7 +102,7 @@ namespace Designer.SL.Tests
                 "<OpenReportEventAttached></OpenReportEventAttached></MainMenu>" +
                 "<Viewer><ShowPdfButton></ShowPdfButton><ShowMainToolBar></ShowMainToolBar><SaveMode>Client</SaveMode><ZoomMode>PageWidth</ZoomMode><Zoom>1.5</Zoom></Viewer>" +
                 "<Dictionary><AllowModifyDataSources></AllowModifyDataSources></Dictionary>" +
-                "<Restrictions><r><n>Orders</n><d>1</d><t>3</t></r><r><n>Text1</n><d>0</d><t>4</t></r></Restrictions>");
+                "<Restrictions><r><n>Orders</n><d>1</d><t>3</t></r><x>1</x><r><n>Text1</n><d>0</d><t>4</t></r></Restrictions>");
 
             Assert.True(StiConfig.IsSilverlight40);
             Assert.Contains("localized: Berichtsdesigner", this.screen.ToString());
@@ -142,13 +142,15 @@ namespace Designer.SL.Tests
             bool allowConnections = StiDesignerSLOptions.Dictionary.AllowModifyConnections;
             bool newEnabled = StiDesignerSLOptions.MainMenu.NewEnabled;
 
-            StiSLDesignerControl designer = this.Start("<MainMenu></MainMenu><Viewer></Viewer><Dictionary></Dictionary><IsSilverlight40>0</IsSilverlight40>");
+            StiSLDesignerControl designer = this.Start("<Localizations></Localizations><Restrictions></Restrictions><MainMenu></MainMenu><Viewer></Viewer><Dictionary></Dictionary><IsSilverlight40>0</IsSilverlight40>");
 
             Assert.Equal(showPrint, StiOptions.Viewer.Elements.ShowReportPrintButton);
             Assert.Equal(allowConnections, StiDesignerSLOptions.Dictionary.AllowModifyConnections);
             Assert.Equal(newEnabled, StiDesignerSLOptions.MainMenu.NewEnabled);
             Assert.DoesNotContain("main menu off", this.screen.ToString());
             Assert.False(StiConfig.IsSilverlight40);
+            Assert.Equal("Default", ((TextBlock)((ItemsControl)designer.ButtonLanguage.DropDownContent).Items.OfType<StiMenuItemEx>().Single().Content).Text);
+            Assert.Empty(designer.Restrictions);
             Assert.NotNull(designer.Report);
             Assert.Contains("progress closed", this.screen.ToString());
         }

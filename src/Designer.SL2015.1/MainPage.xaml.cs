@@ -118,7 +118,7 @@ namespace Designer.SL
             tr.Read();
             int depth = tr.Depth;
 
-            while (tr.Depth >= depth)
+            while (tr.Depth >= depth && tr.NodeType != XmlNodeType.EndElement)
             {
                 var item = new StiMenuItemEx();
                 item.GroupIndex = 1;
@@ -698,7 +698,7 @@ namespace Designer.SL
 
             tr.Read();
             int depth = tr.Depth;
-            while (tr.Depth >= depth)
+            while (tr.Depth >= depth && tr.NodeType != XmlNodeType.EndElement)
             {
                 if (tr.Name == "r")
                 {
@@ -710,6 +710,10 @@ namespace Designer.SL
                     newRestrictions.Add(name, dataType, types);
                     
                     tr.Read();
+                }
+                else
+                {
+                    tr.Skip();
                 }
             }
             tr.Read();
