@@ -228,13 +228,12 @@ namespace Designer.SL
         private void BuildDatabases(ref XmlReader tr)
         {
             int count = int.Parse(tr.GetAttribute(0));
-            string[] dattabasesTypes = new string[count];
+            string[] databaseTypes = new string[count];
 
             tr.Read();
-            int depth = tr.Depth;
             for (int index = 0; index < count; index++)
             {
-                dattabasesTypes[index] = tr.Name;
+                databaseTypes[index] = tr.Name;
                 tr.Read();
             }
             tr.Read();
@@ -255,7 +254,7 @@ namespace Designer.SL
             {
                 foreach (StiDatabase database in databases)
                 {
-                    if (database.GetType().FullName == dattabasesTypes[index])
+                    if (database.GetType().FullName == databaseTypes[index])
                     {
                         database.ServiceEnabled = true;
 
